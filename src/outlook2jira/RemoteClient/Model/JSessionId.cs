@@ -1,0 +1,6 @@
+namespace outlook2jira.RemoteClient {
+    public class JSessionId {
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+}
