@@ -3,6 +3,7 @@ using System.Net;
 using System.Text;
 using System.Collections.Generic;
 using RestSharp.Deserializers;
+using RestSharp.Serialization.Json;
 using RestSharp;
 using System.IO;
 using NLog;
@@ -331,8 +332,8 @@ namespace outlook2jira.RemoteClient
                 request.AddHeader("ContentType", "application/json");
 
                 Dictionary<String, Object> body = new Dictionary<String, Object>();
-                body.Add("project", new { key = projectKey });
-                body.Add("issuetype", new { key = issueType });
+                body.Add("project", new { id = projectKey });
+                body.Add("issuetype", new { id = issueType });
                 if (fields.Summary != null)
                 {
                     body.Add("summary", fields.Summary);
@@ -374,7 +375,7 @@ namespace outlook2jira.RemoteClient
                 RestRequest request = O2JRestRequest(path, Method.POST);
                 request.AddHeader("X-Atlassian-Token", "nocheck");
                 request.AddHeader("ContentType", "multipart/form-data");
-                request.AddFile("file", stream => fileStream.CopyTo(stream), fileName);
+                request.AddFile("file", stream => fileStream.CopyTo(stream), fileName, fileStream.Length);
 
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);

@@ -1,0 +1,5 @@
+namespace outlook2jira.RemoteClient {
+  public class JiraSession {
+    public JSessionId Session { get; set; }
+  }
+}

@@ -1,0 +1,4 @@
+namespace outlook2jira.RemoteClient {
+  public class ProjectCategory {
+  }
+}
