@@ -34,7 +34,7 @@ namespace outlook2jira.Tests
             Server = new JiraServer(port);
             Server.Start();
             foreach (string eml in new[] { "plain.eml", "html-with-attachments.eml" })
-                Outlook.LoadMail(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", eml));
+                Outlook.LoadMail(Path.Combine(Path.GetDirectoryName(typeof(Harness).Assembly.Location), "data", eml));
             Settings.initializeProperties(Outlook);
             Settings.setJiraUrl(Server.Url);
             Settings.setJiraUsername(JiraServer.UserName);

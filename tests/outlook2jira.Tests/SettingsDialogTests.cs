@@ -76,6 +76,8 @@ namespace outlook2jira.Tests
                 new object[] { Settings.isAddMailAsAttachment(), Settings.getAddMailAsAttachmentMailFormat(), Settings.isUseCustomIssueKeyPattern(),
                     Settings.getCustomIssueKeyPattern(), Settings.isJEMHActivated(), Settings.getJEMHDefaultProfileId(), Settings.getDefaultIssueType() });
 
+            // the add-in's folder is the base of the domain Outlook loads it in; here the test host's is
+            NLog.LogManager.Configuration = new NLog.Config.XmlLoggingConfiguration(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(ConfigAdvanced).Assembly.Location), "NLog.config"));
             string logFile = (string)typeof(ConfigAdvanced).GetMethod("getLogFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, null);
             Assert.EndsWith("Outlook2Jira/outlook2jira.log", logFile.Replace("'", ""));
         }
