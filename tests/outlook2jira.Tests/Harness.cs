@@ -33,7 +33,7 @@ namespace outlook2jira.Tests
             probe.Stop();
             Server = new JiraServer(port);
             Server.Start();
-            foreach (string eml in new[] { "plain.eml", "html-with-attachments.eml" })
+            foreach (string eml in new[] { "plain.eml", "html-with-attachments.eml", "reply-with-photo.eml" })
                 Outlook.LoadMail(Path.Combine(Path.GetDirectoryName(typeof(Harness).Assembly.Location), "data", eml));
             Settings.initializeProperties(Outlook);
             Settings.setJiraUrl(Server.Url);
