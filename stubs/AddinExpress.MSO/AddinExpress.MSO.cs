@@ -1,6 +1,6 @@
 // Stand-in for AddinExpress.MSO (Add-in Express, the framework Outlook loads the add-in through): the module,
-// the ribbon and command-bar controls and the events Outlook2Jira uses. A host calls Connect, DoClick and
-// AskPropertyChanging where Office would raise AddinInitialize, a click and a property request.
+// the ribbon and command-bar controls and the events Outlook2Jira uses. A host calls Connect, a ribbon button's
+// DoClick and AskPropertyChanging where Office would raise AddinInitialize, a click and a property request.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -25,7 +25,6 @@ namespace AddinExpress.MSO
     public interface IRibbonControl
     {
         object Context { get; }
-        string Id { get; }
     }
 
     public delegate void ADXEvents_EventHandler(object sender, EventArgs e);
@@ -79,8 +78,6 @@ namespace AddinExpress.MSO
         public ADXRibbonControl(IContainer container) : base(container) { }
         public string Id { get; set; }
         public ADXRibbons Ribbons { get; set; }
-        public string ScreenTip { get; set; }
-        public string SuperTip { get; set; }
     }
 
     public class ADXRibbonTab : ADXRibbonControl { public ADXRibbonTab(IContainer container) : base(container) { } }
@@ -107,7 +104,7 @@ namespace AddinExpress.MSO
         /// <summary>A click on the button, with the window it was clicked in as the control's context.</summary>
         public void DoClick(object context)
         {
-            OnClick?.Invoke(this, new RibbonControl(Id, context), false);
+            OnClick?.Invoke(this, new RibbonControl(context), false);
         }
 
         /// <summary>Office asking for a property before it shows the button.</summary>
@@ -118,9 +115,8 @@ namespace AddinExpress.MSO
 
         private class RibbonControl : IRibbonControl
         {
-            public RibbonControl(string id, object context) { Id = id; Context = context; }
+            public RibbonControl(object context) { Context = context; }
             public object Context { get; private set; }
-            public string Id { get; private set; }
         }
     }
 
@@ -138,7 +134,6 @@ namespace AddinExpress.MSO
         public ADXCommandBarButton(IContainer container) : base(container) { }
         public ADXMsoButtonStyle Style { get; set; }
         public event ADXClick_EventHandler Click;
-        public void DoClick() { Click?.Invoke(this); }
     }
 
     public class ADXCommandBarPopup : ADXCommandBarControl { public ADXCommandBarPopup(IContainer container) : base(container) { } }

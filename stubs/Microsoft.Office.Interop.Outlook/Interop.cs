@@ -59,7 +59,6 @@ namespace Microsoft.Office.Interop.Outlook
     [ComImport, Guid("4F4A2001-0000-4000-8000-000000000005"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface Recipients
     {
-        int Count { get; }
         IEnumerator GetEnumerator();
     }
 
@@ -75,7 +74,6 @@ namespace Microsoft.Office.Interop.Outlook
     {
         string Type { get; }
         string Address { get; }
-        string Name { get; }
         PropertyAccessor PropertyAccessor { get; }
     }
 

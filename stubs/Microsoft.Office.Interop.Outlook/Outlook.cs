@@ -202,7 +202,6 @@ namespace Microsoft.Office.Interop.Outlook
         public AddressEntry AddressEntry { get { return Com.Wrap<AddressEntry>(new RecipientImpl(mailbox, type)); } }
         string AddressEntry.Type { get { return "SMTP"; } }
         public string Address { get { return mailbox.Address; } }
-        public string Name { get { return mailbox.Name; } }
         public PropertyAccessor PropertyAccessor { get { return Com.Wrap<PropertyAccessor>(new Properties { { "0x39FE001E", mailbox.Address } }); } }
     }
 
