@@ -63,7 +63,9 @@ namespace outlook2jira.RemoteClient
                 baseUri = BASE_REST_URI_JIRA;
             }
 
-            baseUriRest = new Uri(new Uri(userProperties.getJiraUrl() + "/"), baseUri).ToString();
+            Uri jiraUri;
+            if (Uri.TryCreate(userProperties.getJiraUrl() + "/", UriKind.Absolute, out jiraUri))
+                baseUriRest = new Uri(jiraUri, baseUri).ToString();
             deserializer = new JsonDeserializer();
         }
 

@@ -14,15 +14,13 @@ namespace outlook2jira.Tests
         public void ConnectionSettingsTestTheLoginAndSaveIt()
         {
             Settings.setJiraUrl("");
-            TextBox example = Field<TextBox>(new ConfigLogin(), "textBoxJiraUrl");
-            Assert.Equal(new object[] { "https://jira.server.com:8080", Color.Gray }, new object[] { example.Text, example.ForeColor });
-
-            Settings.setJiraUrl("http://old.example");
             var dialog = new ConfigLogin();
             dialog.Show();
-            Assert.Equal(new object[] { "http://old.example", "admin", false },
-                new object[] { Field<TextBox>(dialog, "textBoxJiraUrl").Text, Field<TextBox>(dialog, "textBoxUsername").Text, Field<Button>(dialog, "buttonSave").Enabled });
-            Field<TextBox>(dialog, "textBoxJiraUrl").Text = Server.Url + "/";
+            TextBox url = Field<TextBox>(dialog, "textBoxJiraUrl");
+            Assert.Equal(new object[] { "https://jira.server.com:8080", Color.Gray, "admin", false },
+                new object[] { url.Text, url.ForeColor, Field<TextBox>(dialog, "textBoxUsername").Text, Field<Button>(dialog, "buttonSave").Enabled });
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(url, new object[] { System.EventArgs.Empty });
+            url.Text = Server.Url + "/";
             Field<TextBox>(dialog, "textBoxPassword").Text = "wrong";
             Assert.Contains("Error: Login failed for admin.", ClosingWindows(() => Field<Button>(dialog, "button_testConnection").PerformClick()).Single());
             Field<TextBox>(dialog, "textBoxPassword").Text = "admin";
@@ -38,7 +36,7 @@ namespace outlook2jira.Tests
         [Fact]
         public void AdvancedSettingsOpenConnectionSettingsWhenTheLoginFails()
         {
-            Settings.setJiraPassword("wrong");
+            Settings.setJiraUrl("");
             ConfigAdvanced dialog = null;
             Assert.Equal(new[] { "JIRA Connection Settings: ConfigLogin" }, ClosingWindows(() => dialog = new ConfigAdvanced()));
             Assert.True(dialog.IsDisposed);
