@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.Office.Interop.Outlook;
 
 namespace outlook2jira
@@ -83,8 +86,9 @@ namespace outlook2jira
         public void setJiraUrl(string value) { setProperty("JiraUrl", value); }
         public string getJiraUsername() { return getProperty("JiraUsername"); }
         public void setJiraUsername(string value) { setProperty("JiraUsername", value); }
-        public string getJiraPassword() { return getProperty("JiraPassword"); }
-        public void setJiraPassword(string value) { setProperty("JiraPassword", value); }
+        // the password is kept encrypted for the Windows user (DPAPI), never as plain text in the mailbox
+        public string getJiraPassword() { string value = getProperty("JiraPassword"); return value == "" ? "" : Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(value), null, DataProtectionScope.CurrentUser)); }
+        public void setJiraPassword(string value) { setProperty("JiraPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value ?? ""), null, DataProtectionScope.CurrentUser))); }
         public string getProjectMapping() { return getProperty("ProjectMapping"); }
         public void setProjectMapping(string value) { setProperty("ProjectMapping", value); }
         public string getAddMailAsAttachmentMailFormat() { return getProperty("AddMailAsAttachmentMailFormat"); }

@@ -38,6 +38,11 @@ namespace outlook2jira.Tests
             var confirmation = Application.OpenForms.OfType<O2JMessageBox>().Single();
             Assert.Equal(new[] { "Comment Added", Server.Url + "/browse/SUP-1" }, new[] { confirmation.Text, Field<LinkLabel>(confirmation, "linkLabelUrl").Text });
             Assert.True(dialog.IsDisposed);
+
+            dialog = new AddCommentDialog(Mail(2));
+            dialog.Show();
+            Server.Issues.Clear();
+            Assert.StartsWith("Error: Error occurred while adding comment.", ClosingWindows(() => Field<Button>(dialog, "buttonAddComment").PerformClick()).Single());
         }
 
         [Fact]
@@ -70,6 +75,11 @@ namespace outlook2jira.Tests
             Field<TextBox>(dialog, "textBoxIssueKey").Text = "DEV-1";
             Field<Button>(dialog, "buttonIssueKey").PerformClick();
             Assert.Equal("DEV-1+", Found());
+            Server.Issues.RemoveAll(i => i.Key == "DEV-1");
+            Assert.Equal(new[] { "Error: No issue found with the key DEV-1." }, ClosingWindows(() => Field<Button>(dialog, "buttonIssueKey").PerformClick()));
+            Assert.Equal("", Found());
+            Server.Dispose();
+            Assert.StartsWith("Error: Searching issues failed", ClosingWindows(() => Field<Button>(dialog, "buttonIssueKey").PerformClick()).Single());
         }
     }
 }

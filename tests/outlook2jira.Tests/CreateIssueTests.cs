@@ -56,6 +56,10 @@ namespace outlook2jira.Tests
             Assert.StartsWith("Date:     ", header[0]);
             Assert.Equal(new[] { "Subject: PROJ-12 Printer is broken", "From:     Alice Example (alice@example.com)", "To:       Bob (Bob)", "CC:       carol@example.org" }, header.Skip(1).Take(4));
             Assert.EndsWith("--\r\n\r\nHello !shot.png|thumbnail!", description.Text);
+
+            // an attachment without a content id before the inline image
+            Outlook.LoadMail(Path.Combine(Path.GetDirectoryName(typeof(Harness).Assembly.Location), "data", "attachment-before-inline-image.eml"));
+            Assert.Equal("See the logo !logo.png|thumbnail!", Field<TextBox>(new CreateIssueDialog(Mail(3)), "textBoxDescription").Text);
         }
 
         [Fact]

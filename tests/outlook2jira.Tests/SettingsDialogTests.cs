@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Office.Interop.Outlook;
 using outlook2jira.RemoteClient;
 using Xunit;
 
@@ -30,6 +33,8 @@ namespace outlook2jira.Tests
             Assert.True(Field<Button>(dialog, "buttonSave").Enabled);
             Field<Button>(dialog, "buttonSave").PerformClick();
             Assert.Equal(new[] { Server.Url, "admin", "admin" }, new[] { Settings.getJiraUrl(), Settings.getJiraUsername(), Settings.getJiraPassword() });
+            Assert.DoesNotContain("admin", (string)Outlook.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox)
+                .GetStorage("Outlook2Jira Settings", OlStorageIdentifierType.olIdentifyBySubject).UserProperties.Find("JiraPassword").Value);
             Assert.True(dialog.IsDisposed);
         }
 
@@ -77,7 +82,24 @@ namespace outlook2jira.Tests
             // the add-in's folder is the base of the domain Outlook loads it in; here the test host's is
             NLog.LogManager.Configuration = new NLog.Config.XmlLoggingConfiguration(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(ConfigAdvanced).Assembly.Location), "NLog.config"));
             string logFile = (string)typeof(ConfigAdvanced).GetMethod("getLogFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, null);
-            Assert.EndsWith("Outlook2Jira/outlook2jira.log", logFile.Replace("'", ""));
+            Assert.EndsWith("Outlook2Jira/outlook2jira.log", logFile);
+
+            // Show log file names the file and opens it in the editor (stubs/notepad here)
+            bool created = !File.Exists(logFile);
+            Directory.CreateDirectory(Path.GetDirectoryName(logFile));
+            File.AppendAllText(logFile, "");
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ConfigAdvanced).Assembly.Location), "../../../../../stubs/notepad")) + Path.PathSeparator + path);
+            try
+            {
+                Assert.Equal(new[] { ": " + logFile }, ClosingWindows(() => Field<Button>(dialog, "buttonShowLogfile").PerformClick()));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                if (created)
+                    File.Delete(logFile);
+            }
         }
 
         [Fact]

@@ -189,12 +189,18 @@ namespace outlook2jira {
         private void GetIssueByKey(string issueKey, bool showErrorMsg) {
             string jql = "issuekey = \"" + issueKey.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 
-            JiraSearchResult jiraSearchResult = this.remoteJiraClient.SearchByJql(jql);
-            if (jiraSearchResult == null || jiraSearchResult.Issues.Count <= 0)
-                return;
+            try {
+                JiraSearchResult jiraSearchResult = this.remoteJiraClient.SearchByJql(jql);
+                if (jiraSearchResult == null || jiraSearchResult.Issues.Count <= 0)
+                    throw new O2JJiraRestException(string.Format(this.resMan.GetString("issueKeyNotFound"), issueKey));
 
-            List<JiraIssue> remoteIssues = jiraSearchResult.Issues;
-            this.renderSearchResult(remoteIssues);
+                List<JiraIssue> remoteIssues = jiraSearchResult.Issues;
+                this.renderSearchResult(remoteIssues);
+            } catch (System.Exception ex) {
+                this.renderSearchResult(null);
+                if (showErrorMsg)
+                    MessageBox.Show(ex.Message, this.resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
         }
 
         #endregion
@@ -205,7 +211,12 @@ namespace outlook2jira {
 
             string markup = this.utils.addMarkupForAttachedImages(this.checkedListBoxAttachments, this.attachmentDictionary, this.textBoxDescription.Text, this.attachmentSuffix);
 
-            JiraComment jiraComment = this.remoteJiraClient.AddComment(key, this.textBoxDescription.Text + markup);
+            JiraComment jiraComment = null;
+            try {
+                jiraComment = this.remoteJiraClient.AddComment(key, this.textBoxDescription.Text + markup);
+            } catch (O2JJiraRestException ex) {
+                MessageBox.Show(ex.Message, this.resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
             if (jiraComment != null) {
                 this.Visible = false;
                 if (!this.userProperties.isDisplayConfirmationComment())

@@ -181,9 +181,9 @@ namespace outlook2jira
             String logfilename = getLogFile();
             if (logfilename != null)
             {
-                if (File.Exists( Regex.Replace(logfilename,"'","") ) ){
+                if (File.Exists(logfilename)) {
                     MessageBox.Show(logfilename);
-                    System.Diagnostics.Process.Start("notepad.exe", logfilename);
+                    System.Diagnostics.Process.Start("notepad.exe", "\"" + logfilename + "\"");
                     return;
                 }
                 MessageBox.Show(resMan.GetString("showLogNoLogFileFound") + " " + logfilename, "Logging", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -203,7 +203,7 @@ namespace outlook2jira
                 NLog.Targets.FileTarget fileTargetWrapper = config.FindTargetByName("logfile") as NLog.Targets.FileTarget;
                 if (fileTargetWrapper != null)
                 {
-                    logfile = NLog.Layouts.SimpleLayout.Evaluate(fileTargetWrapper.FileName.ToString());
+                    logfile = Regex.Replace(NLog.Layouts.SimpleLayout.Evaluate(fileTargetWrapper.FileName.ToString()), "'", "");
                 }
             }
             return logfile;

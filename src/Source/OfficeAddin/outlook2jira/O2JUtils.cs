@@ -176,9 +176,9 @@ namespace outlook2jira
             String imageMarkup = "";
             String attachmentFile = "";
             
-            try {
-                foreach (Attachment attachment in mailItem.Attachments)
-                {
+            foreach (Attachment attachment in mailItem.Attachments)
+            {
+                try {
                     var localPropertyAccessor = attachment.PropertyAccessor;
                     String attContentId = (string)localPropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E");
 
@@ -187,10 +187,10 @@ namespace outlook2jira
                         attachmentFile = getAttachmentNameWithSuffix(attachment.FileName, attachmentSuffix);
                         break;
                     }
+                } catch (Exception) {
+                    if (logging)
+                        logger.Error("Could not add attachment to list of attachments.");
                 }
-            } catch (Exception) {
-                if (logging)
-                    logger.Error("Could not add attachment to list of attachments.");
             }
             
             if (!string.IsNullOrEmpty(attachmentFile))
@@ -1116,7 +1116,7 @@ namespace outlook2jira
                                         {
                                             if (value != IntPtr.Zero)
                                             {
-                                                Marshal.Release(value);
+                                                MAPI.MAPIFreeBuffer(value);
                                             }
                                             if (entry != IntPtr.Zero)
                                             {
