@@ -37,9 +37,9 @@ namespace outlook2jira {
             if (projects == null) {
                 Close();
                 
-                ConfigLogin c = new ConfigLogin();
+                ConfigLogin configLogin = new ConfigLogin();
                 
-                c.ShowDialog();
+                configLogin.ShowDialog();
 
                 return;
             }
@@ -103,64 +103,62 @@ namespace outlook2jira {
             };
 
             ArrayList arrayList = new ArrayList();
-            arrayList.AddRange((ICollection)this.projects);
-            arrayList.Insert(0, (object)newProject);
+            arrayList.AddRange(this.projects);
+            arrayList.Insert(0, newProject);
             this.comboBoxSelectProject.DisplayMember = "Display";
             this.comboBoxSelectProject.ValueMember = "Id";
-            this.comboBoxSelectProject.DataSource = (object)arrayList;
-            string str = this.utils.preselectProject(this.projects, this.utils.GetSendersMailAddressFromMailitem(this.mailItem));
-            if (str == null)
+            this.comboBoxSelectProject.DataSource = arrayList;
+            string preselectedProjectId = this.utils.preselectProject(this.projects, this.utils.GetSendersMailAddressFromMailitem(this.mailItem));
+            if (preselectedProjectId == null)
                 return;
-            this.comboBoxSelectProject.SelectedValue = (object)str;
+            this.comboBoxSelectProject.SelectedValue = preselectedProjectId;
         }
         
         private void searchForIssues() {
-            string text = "";
+            string jqlConditions = "";
             if (!((string)this.comboBoxSelectProject.SelectedValue).Equals("0"))
-                text = "project = " + (string)this.comboBoxSelectProject.SelectedValue + " AND ";
+                jqlConditions = "project = " + (string)this.comboBoxSelectProject.SelectedValue + " AND ";
 
-            string str1 = this.textBoxSearchPattern.Text.Trim();
-            string str2 = str1.Replace("*", "").Replace("/", "").Replace("\"", "").Replace("~", "").Replace("!", "").Replace("(", "").Replace(")", "").Replace("[", "").Replace("]", "").Replace("{", "").Replace("}", "").Replace("^", "");
-            if (!str2.Equals(""))
-                str2 += "*";
+            string searchPattern = this.textBoxSearchPattern.Text.Trim().Replace("*", "").Replace("/", "").Replace("\"", "").Replace("~", "").Replace("!", "").Replace("(", "").Replace(")", "").Replace("[", "").Replace("]", "").Replace("{", "").Replace("}", "").Replace("^", "");
+            if (!searchPattern.Equals(""))
+                searchPattern += "*";
 
             if (this.checkBoxSummary.Checked || this.checkBoxDescription.Checked || this.checkBoxComment.Checked) {
-                text += "(";
+                jqlConditions += "(";
 
                 if (this.checkBoxSummary.Checked)
-                    text = text + "summary ~ \"" + str2 + "\"";
+                    jqlConditions = jqlConditions + "summary ~ \"" + searchPattern + "\"";
                 if (this.checkBoxDescription.Checked) {
                     if (this.checkBoxSummary.Checked)
-                        text += " OR ";
-                    text = text + "description ~ \"" + str2 + "\"";
+                        jqlConditions += " OR ";
+                    jqlConditions = jqlConditions + "description ~ \"" + searchPattern + "\"";
                 }
                 if (this.checkBoxComment.Checked) {
                     if (this.checkBoxSummary.Checked || this.checkBoxDescription.Checked)
-                        text += " OR ";
-                    text = text + "comment ~ \"" + str2 + "\"";
+                        jqlConditions += " OR ";
+                    jqlConditions = jqlConditions + "comment ~ \"" + searchPattern + "\"";
                 }
-                text += ") ";
+                jqlConditions += ") ";
             }
 
             if (this.listBoxStatus.SelectedItems.Count > 0) {
-                text += "AND status in (";
-                int num = 1;
+                jqlConditions += "AND status in (";
+                int statusNumber = 1;
                 foreach (Status status in this.listBoxStatus.SelectedItems) {
-                    string str3 = status.Id;
-                    text += str3;
-                    if (num < this.listBoxStatus.SelectedItems.Count)
-                        text += ", ";
-                    ++num;
+                    jqlConditions += status.Id;
+                    if (statusNumber < this.listBoxStatus.SelectedItems.Count)
+                        jqlConditions += ", ";
+                    ++statusNumber;
                 }
-                text += ")";
+                jqlConditions += ")";
             }
 
-            string jql = text + " ORDER BY issuekey DESC";
+            string jql = jqlConditions + " ORDER BY issuekey DESC";
 
             if (this.logging)
                 logger.Debug("Add as comment: JQL query: {0}", new object[] { jql });
 
-            if (!string.IsNullOrEmpty(str2)) {
+            if (!string.IsNullOrEmpty(searchPattern)) {
                 try {
                     JiraSearchResult jiraSearchResult = this.remoteJiraClient.SearchByJql(jql);
                     if (jiraSearchResult == null)
@@ -170,7 +168,7 @@ namespace outlook2jira {
                     MessageBox.Show(ex.Message, this.resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             } else {
-                this.listBoxIssues.DataSource = (object)null;
+                this.listBoxIssues.DataSource = null;
                 this.setAddCommentButtonStatus();
             }
         } 
@@ -179,10 +177,10 @@ namespace outlook2jira {
             if (remoteIssues != null && remoteIssues.Count > 0) {
                 this.listBoxIssues.DisplayMember = "Display";
                 this.listBoxIssues.ValueMember = "Key";
-                this.listBoxIssues.DataSource = (object)remoteIssues;
+                this.listBoxIssues.DataSource = remoteIssues;
             }
             else
-                this.listBoxIssues.DataSource = (object)null;
+                this.listBoxIssues.DataSource = null;
             this.setAddCommentButtonStatus();
         }
 
@@ -194,8 +192,7 @@ namespace outlook2jira {
                 if (jiraSearchResult == null || jiraSearchResult.Issues.Count <= 0)
                     throw new O2JJiraRestException(string.Format(this.resMan.GetString("issueKeyNotFound"), issueKey));
 
-                List<JiraIssue> remoteIssues = jiraSearchResult.Issues;
-                this.renderSearchResult(remoteIssues);
+                this.renderSearchResult(jiraSearchResult.Issues);
             } catch (System.Exception ex) {
                 this.renderSearchResult(null);
                 if (showErrorMsg)
@@ -275,7 +272,7 @@ namespace outlook2jira {
         }
 
         private void issueKeyCheckKeys(object sender, KeyPressEventArgs e) {
-            if ((int)e.KeyChar != 13)
+            if (e.KeyChar != (char)Keys.Enter)
                 return;
             this.buttonIssueKey.PerformClick();
         }
