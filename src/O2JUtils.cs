@@ -50,13 +50,13 @@ namespace outlook2jira
                 }
                 else if (context is Inspector)
                 {
-                    Inspector insp = context as Inspector;
-                    mailItem = insp.CurrentItem as MailItem;
+                    Inspector inspector = context as Inspector;
+                    mailItem = inspector.CurrentItem as MailItem;
                 }
                 else if (context is Explorer)
                 {
-                    Explorer ex      = context as Explorer;
-                    selection = ex.Selection;                                    
+                    Explorer explorer = context as Explorer;
+                    selection = explorer.Selection;                                    
                     if (selection.Count > 0)
                     {
                         mailItem = selection[1] as MailItem;                    
@@ -219,7 +219,6 @@ namespace outlook2jira
         {
             string mailHeader = "";
 
-            DateTime theMailDate = mailItem.ReceivedTime;
             mailHeader = "Date:     "+mailItem.ReceivedTime.ToLongDateString()+" "+mailItem.ReceivedTime.ToShortTimeString()+"\r\n";
 
             if (mailItem.Subject!=null)
@@ -323,8 +322,8 @@ namespace outlook2jira
             //MIME message's Header collection
             NameValueCollection headers = MailItemExtensions.HeaderCollection(mailItem);
 
-            var o = from key in headers.AllKeys from value in headers.GetValues(key) select new { key = key, value = value };
-            foreach(var header in o)
+            var headerPairs = from key in headers.AllKeys from value in headers.GetValues(key) select new { key = key, value = value };
+            foreach(var header in headerPairs)
             {
                 if (!(header.key.Equals("Content-Type") || header.key.Equals("Content-Transfer-Encoding"))) {
                     mail.Headers.Add(header.key, header.value);
@@ -442,67 +441,63 @@ namespace outlook2jira
 
         public string preselectProject(List<Project> projects,string senderMailAddress)
         {
-            string preselectedProjectKey=null;
+            string preselectedProjectId=null;
 
             if (senderMailAddress != null)
             {
                 //first try to get the project via adress that it will be automatically assigned to
-                string addrStringToMatch = null;
+                string matchedProjectKey = null;
 
                 //get all the lines of addr->projects mapping userProperties
                 string mapping = userProperties.getProjectMapping();
                 foreach (var line in mapping.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    var tmp          = line.Split('|');
-                    if (tmp.Length == 2)
+                    var mappingParts = line.Split('|');
+                    if (mappingParts.Length == 2)
                     {
-                        string srcAddrPattern  = tmp[0].Trim();
-                        string destProjectKey  = tmp[1].Trim();
+                        string srcAddrPattern  = mappingParts[0].Trim();
+                        string destProjectKey  = mappingParts[1].Trim();
 
                         //construct regex string, add ending+begging of line and support * and ? wildcards
                         string regexString = "^" + Regex.Escape(srcAddrPattern);
                         regexString = regexString.Replace("\\*", ".*");
                         regexString = regexString.Replace("\\?", ".") + "$";
 
-                        Regex objRegex   = new Regex(regexString);
                         Match objMatch   = Regex.Match(senderMailAddress, regexString, RegexOptions.Singleline);
                             
                         if (objMatch.Success)
                         {
                             if (logging)
                                 logger.Debug("Preselecting project: Sender's mail address ("+senderMailAddress+") matches regex pattern '"+regexString+"', try to preselect project '"+destProjectKey+"' now.");
-                            addrStringToMatch = destProjectKey;
+                            matchedProjectKey = destProjectKey;
                             break;
                         }
                     }
                 }
 
                 //if a match was found, preselect the project
-                if (addrStringToMatch != null)
+                if (matchedProjectKey != null)
                 {
-                    preselectedProjectKey = getProjectIdFromProjectKey(projects, addrStringToMatch);
+                    preselectedProjectId = getProjectIdFromProjectKey(projects, matchedProjectKey);
                     if (logging) {
-                        if (preselectedProjectKey != null) {
-                            logger.Debug("Pre-select project: Got project id '{0}' for project key '{1}'.", preselectedProjectKey, addrStringToMatch);
+                        if (preselectedProjectId != null) {
+                            logger.Debug("Pre-select project: Got project id '{0}' for project key '{1}'.", preselectedProjectId, matchedProjectKey);
                         } else {
-                            logger.Debug("Pre-select project: Project '{0}' does not exist, no  project id found.", addrStringToMatch);
+                            logger.Debug("Pre-select project: Project '{0}' does not exist, no  project id found.", matchedProjectKey);
                         }
                     }
                 }
             }
-            return preselectedProjectKey;
+            return preselectedProjectId;
         }
 
         //important: return PROJECT-ID! NOT project name!
         public string getProjectIdFromProjectKey(List<Project> projects,string projectKey)
         {
-            string projectId;
-            
             //find project and get id
             foreach (Project project in projects) {
                 if (project.Key.Equals(projectKey)) {
-                    projectId = project.Id;
-                    return projectId;
+                    return project.Id;
                 }
             }
 
@@ -889,7 +884,6 @@ namespace outlook2jira
                 issueKeyPattern = string.Format(@"(?<IssueKey>{0}-\d+)", JIRA_ISSUE_KEY_PATTERN);
             }
        
-            var regex2 = new Regex(issueKeyPattern);
             Match match = Regex.Match(subject, issueKeyPattern, RegexOptions.Singleline);
             if(match.Success)
             {
@@ -966,8 +960,8 @@ namespace outlook2jira
             StreamReader sr = new StreamReader(memoryStream);
             try
             {
-                System.Net.Mail.MailMessage mail2 = convertMailitemToMime(mail);
-                mail2.ToEMLStream(memoryStream);
+                System.Net.Mail.MailMessage mimeMail = convertMailitemToMime(mail);
+                mimeMail.ToEMLStream(memoryStream);
                 memoryStream.Position = 0;
 
                 // call JEMH via wrapper JiraRESTClient
@@ -1058,7 +1052,7 @@ namespace outlook2jira
                     IntPtr mailTypePtr = Marshal.AllocHGlobal(16);
                     IntPtr defaultPtr = Marshal.AllocHGlobal(16);
 
-                    Marshal.WriteInt32(mailTypePtr, (Int32)(805371934));
+                    Marshal.WriteInt32(mailTypePtr, (Int32)MAPI.PR_DISPLAY_NAME);
                     Marshal.WriteInt32((IntPtr)((Int32)mailTypePtr + 4), 0);
                     displayNamePtr = Marshal.StringToHGlobalAnsi(exchangeAddress);
                     Marshal.WriteInt64((IntPtr)((Int32)mailTypePtr + 8), (Int32)displayNamePtr);
