@@ -167,7 +167,7 @@ namespace outlook2jira
         private void buttonCreateIssue_Click(object sender, EventArgs e)
         {
             string projectId = (string)comboBoxSelectProject.SelectedValue;
-            string issueType = (string)comboBoxSelectIssueType.SelectedValue;
+            string issueTypeId = (string)comboBoxSelectIssueType.SelectedValue;
             string subject = textBoxSubject.Text;
             string attachmentMarkup = utils.addMarkupForAttachedImages(checkedListBoxAttachments, attachmentDictionary, textBoxDescription.Text, attachmentSuffix);
             string description = textBoxDescription.Text + attachmentMarkup;
@@ -183,7 +183,7 @@ namespace outlook2jira
                     issueFields.Summary = subject;
                     issueFields.Description = description;
 
-                    issue = remoteJiraClient.CreateIssue(projectId, issueType, issueFields);
+                    issue = remoteJiraClient.CreateIssue(projectId, issueTypeId, issueFields);
                     if (issue != null && checkBoxAssign.Checked)
                     {
                         remoteJiraClient.assignIssue(issue.Key, userProperties.getJiraUsername());

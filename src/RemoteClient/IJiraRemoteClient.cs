@@ -16,7 +16,7 @@ namespace outlook2jira.RemoteClient
 
         CreateIssueMetaData GetCreateIssueMetaData();
         CreateIssueMetaData GetCreateIssueMetaData(string projectId, string issueTypeId);
-        JiraIssue CreateIssue(string projectKey, string issueType, Fields issueFields);
+        JiraIssue CreateIssue(string projectId, string issueTypeId, Fields issueFields);
         IEnumerable<JiraAttachment> AddAttachment(string issueKey, Stream fileStream, string fileName);
         void assignIssue(string issueKey, string userName);
         IEnumerable<Status> GetStatuses();

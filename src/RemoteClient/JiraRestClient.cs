@@ -141,8 +141,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<List<JEMHProfile>>(response);
-                return retval;
+                return deserializer.Deserialize<List<JEMHProfile>>(response);
             }
             catch (Exception ex)
             {
@@ -162,8 +161,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<JEMHResponse>(response);
-                return retval;
+                return deserializer.Deserialize<JEMHResponse>(response);
             }
             catch (Exception ex)
             {
@@ -181,8 +179,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<ServerInfo>(response);
-                return retval;
+                return deserializer.Deserialize<ServerInfo>(response);
             }
             catch (Exception ex)
             {
@@ -200,8 +197,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<List<Project>>(response);
-                return retval;
+                return deserializer.Deserialize<List<Project>>(response);
             }
             catch (Exception ex)
             {
@@ -219,8 +215,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<List<Status>>(response);
-                return retval;
+                return deserializer.Deserialize<List<Status>>(response);
             }
             catch (Exception ex)
             {
@@ -241,8 +236,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<JiraSearchResult>(response);
-                return retval;
+                return deserializer.Deserialize<JiraSearchResult>(response);
             }
             catch (Exception ex)
             {
@@ -262,8 +256,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<Project>(response);
-                return retval;
+                return deserializer.Deserialize<Project>(response);
             }
             catch (Exception ex)
             {
@@ -315,8 +308,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<CreateIssueMetaData>(response);
-                return retval;
+                return deserializer.Deserialize<CreateIssueMetaData>(response);
             }
             catch (Exception ex)
             {
@@ -326,7 +318,7 @@ namespace outlook2jira.RemoteClient
         }
 
 
-        public JiraIssue CreateIssue(string projectKey, string issueType, Fields fields)
+        public JiraIssue CreateIssue(string projectId, string issueTypeId, Fields fields)
         {
             try
             {
@@ -334,8 +326,8 @@ namespace outlook2jira.RemoteClient
                 request.AddHeader("ContentType", "application/json");
 
                 Dictionary<String, Object> body = new Dictionary<String, Object>();
-                body.Add("project", new { id = projectKey });
-                body.Add("issuetype", new { id = issueType });
+                body.Add("project", new { id = projectId });
+                body.Add("issuetype", new { id = issueTypeId });
                 if (fields.Summary != null)
                 {
                     body.Add("summary", fields.Summary);
@@ -399,8 +391,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<JiraSession>(response);
-                return retval;
+                return deserializer.Deserialize<JiraSession>(response);
             }
             catch (Exception ex)
             {
@@ -440,8 +431,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request, jiraUrl);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<JiraUser>(response);
-                return retval;
+                return deserializer.Deserialize<JiraUser>(response);
             }
             catch (Exception ex)
             {
@@ -459,9 +449,7 @@ namespace outlook2jira.RemoteClient
                 IRestResponse response = ExecuteRequest(request);
                 AssertStatus(response, HttpStatusCode.OK);
 
-                var retval = deserializer.Deserialize<List<IssueType>>(response);
-
-                return retval;
+                return deserializer.Deserialize<List<IssueType>>(response);
             }
             catch (Exception ex)
             {
