@@ -200,10 +200,10 @@ namespace outlook2jira
             LoggingConfiguration config = LogManager.Configuration;
             if (config != null)
             {
-                NLog.Targets.FileTarget fileTargetWrapper = config.FindTargetByName("logfile") as NLog.Targets.FileTarget;
-                if (fileTargetWrapper != null)
+                NLog.Targets.FileTarget fileTarget = config.FindTargetByName("logfile") as NLog.Targets.FileTarget;
+                if (fileTarget != null)
                 {
-                    logfile = Regex.Replace(NLog.Layouts.SimpleLayout.Evaluate(fileTargetWrapper.FileName.ToString()), "'", "");
+                    logfile = Regex.Replace(NLog.Layouts.SimpleLayout.Evaluate(fileTarget.FileName.ToString()), "'", "");
                 }
             }
             return logfile;

@@ -43,11 +43,11 @@ namespace outlook2jira {
         JiraUser user = null;
         try {
           IJiraRemoteClient restClient = new JiraRestClient();
-          user = restClient.GetUser((textBoxUsername.Text), textBoxPassword.Text, textBoxJiraUrl.Text);
+          user = restClient.GetUser(textBoxUsername.Text, textBoxPassword.Text, textBoxJiraUrl.Text);
         }
         catch (Exception ex) {
           string errorMessage = string.Format(resMan.GetString("loginFailed"), textBoxUsername.Text, ex.Message);
-          MessageBox.Show((errorMessage), resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+          MessageBox.Show(errorMessage, resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         if (user != null) {
           string message = string.Format(resMan.GetString("loginSuccessful"), user.DisplayName, user.EmailAddress);

@@ -49,7 +49,7 @@ namespace outlook2jira {
             this.description = description;
             this.assignToUser = assignToUser;
 
-            IJiraRemoteClient jiraRemoteClient = (IJiraRemoteClient)new JiraRestClient("auth");
+            IJiraRemoteClient jiraRemoteClient = new JiraRestClient("auth");
             jSessionId = jiraRemoteClient.GetJiraSession().Session.Value;
 
             InitializeComponent();
@@ -145,10 +145,7 @@ namespace outlook2jira {
                 if (logging) logger.Debug("URL starts with /browse, close window and cleanup");
 
                 //get issue--link
-                string tmpLink = webBrowser1.Url.ToString();
-                string[] splittedUrl = tmpLink.Split('/');
-                string issueLink = (from s in splittedUrl
-                                        select s).Last();
+                string issueLink = webBrowser1.Url.ToString().Split('/').Last();
                 NotifyCreateIssueDialogAboutIssueCreation(issueLink);
                 
                 cleanupAndClose();
@@ -156,10 +153,7 @@ namespace outlook2jira {
                 if (logging) logger.Debug("URL starts with /i#browse, close window and cleanup");
 
                 //get issue--link
-                string tmpLink = webBrowser1.Url.ToString();
-                string[] splittedUrl = tmpLink.Split('/');
-                string issueLink = (from s in splittedUrl
-                                    select s).Last();
+                string issueLink = webBrowser1.Url.ToString().Split('/').Last();
                 NotifyCreateIssueDialogAboutIssueCreation(issueLink);
 
                 webBrowser1.Navigated += new WebBrowserNavigatedEventHandler(webBrowser1_Navigated);
