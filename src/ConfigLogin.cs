@@ -35,6 +35,7 @@ namespace outlook2jira {
       //sets cursor after the last character
       textBoxJiraUrl.Select(textBoxJiraUrl.TextLength, 0);
       this.textBoxJiraUrl.TextChanged += new System.EventHandler(this.textBoxJiraUrl_TextChanged);
+      this.textBoxJiraUrl.KeyPress += new KeyPressEventHandler(this.textBoxJiraUrl_Click);
       buttonSave.Enabled = false;
     }
 
@@ -43,7 +44,7 @@ namespace outlook2jira {
         JiraUser user = null;
         try {
           IJiraRemoteClient restClient = new JiraRestClient();
-          user = restClient.GetUser(textBoxUsername.Text, textBoxPassword.Text, textBoxJiraUrl.Text);
+          user = restClient.GetUser(textBoxUsername.Text, textBoxPassword.Text, textBoxJiraUrl.ForeColor == Color.Gray ? "" : textBoxJiraUrl.Text);
         }
         catch (Exception ex) {
           string errorMessage = string.Format(resMan.GetString("loginFailed"), textBoxUsername.Text, ex.Message);
@@ -57,7 +58,7 @@ namespace outlook2jira {
     }
 
     private void buttonSave_Click(object sender, EventArgs e) {
-      string jiraUrlEntered = textBoxJiraUrl.Text;
+      string jiraUrlEntered = textBoxJiraUrl.ForeColor == Color.Gray ? "" : textBoxJiraUrl.Text;
       if ((jiraUrlEntered != "") && (jiraUrlEntered.EndsWith("/"))) {
         jiraUrlEntered = jiraUrlEntered.Remove(jiraUrlEntered.Length - 1, 1);
       }
