@@ -117,14 +117,14 @@ namespace outlook2jira {
         private void searchForIssues() {
             string jqlConditions = "";
             if (!((string)this.comboBoxSelectProject.SelectedValue).Equals("0"))
-                jqlConditions = "project = " + (string)this.comboBoxSelectProject.SelectedValue + " AND ";
+                jqlConditions = "project = " + (string)this.comboBoxSelectProject.SelectedValue + " ";
 
             string searchPattern = this.textBoxSearchPattern.Text.Trim().Replace("*", "").Replace("/", "").Replace("\"", "").Replace("~", "").Replace("!", "").Replace("(", "").Replace(")", "").Replace("[", "").Replace("]", "").Replace("{", "").Replace("}", "").Replace("^", "");
             if (!searchPattern.Equals(""))
                 searchPattern += "*";
 
             if (this.checkBoxSummary.Checked || this.checkBoxDescription.Checked || this.checkBoxComment.Checked) {
-                jqlConditions += "(";
+                jqlConditions += (jqlConditions == "" ? "" : "AND ") + "(";
 
                 if (this.checkBoxSummary.Checked)
                     jqlConditions = jqlConditions + "summary ~ \"" + searchPattern + "\"";
@@ -142,7 +142,7 @@ namespace outlook2jira {
             }
 
             if (this.listBoxStatus.SelectedItems.Count > 0) {
-                jqlConditions += "AND status in (";
+                jqlConditions += (jqlConditions == "" ? "" : "AND ") + "status in (";
                 int statusNumber = 1;
                 foreach (Status status in this.listBoxStatus.SelectedItems) {
                     jqlConditions += status.Id;
