@@ -453,6 +453,7 @@ namespace outlook2jira
         {
             ConfigLogin configLogin = new ConfigLogin();
             configLogin.ShowDialog();
+            configLogin.Dispose();
         }
 
         private void adxRibbonButtonAdvancedConfig_OnClick(object sender, AddinExpress.MSO.IRibbonControl control, bool pressed)
@@ -462,18 +463,21 @@ namespace outlook2jira
             {
                 configAdvanced.ShowDialog();
             }
+            configAdvanced.Dispose();
         }
 
         private void adxRibbonButtonAbout_OnClick(object sender, AddinExpress.MSO.IRibbonControl control, bool pressed)
         {
             AboutO2J aboutWindow = new AboutO2J();
             aboutWindow.ShowDialog();
+            aboutWindow.Dispose();
         }
 
         private void adxCommandBarButton2007_ConnectionSettings_Click(object sender)
         {
             ConfigLogin configLogin = new ConfigLogin();
             configLogin.ShowDialog();
+            configLogin.Dispose();
         }
 
         private void adxCommandBarButton2007AdvancedConfig_Click(object sender)
@@ -483,12 +487,14 @@ namespace outlook2jira
             {
                 configAdvanced.ShowDialog();
             }
+            configAdvanced.Dispose();
         }
 
         private void adxCommandBarButton2007About_Click(object sender)
         {
             AboutO2J aboutWindow = new AboutO2J();
             aboutWindow.ShowDialog();
+            aboutWindow.Dispose();
         }
 
         private void createJiraIssue_OnClick(object sender, AddinExpress.MSO.IRibbonControl control, bool pressed)
@@ -533,6 +539,7 @@ namespace outlook2jira
                     {
                         createIssueDialog.ShowDialog();
                     }
+                    createIssueDialog.Dispose();
                     Marshal.ReleaseComObject(mailItem);
                 }
                 else
@@ -554,6 +561,7 @@ namespace outlook2jira
                     {
                         addCommentDialog.ShowDialog();
                     }
+                    addCommentDialog.Dispose();
                     Marshal.ReleaseComObject(mailItem);
                 }
                 else
@@ -581,6 +589,7 @@ namespace outlook2jira
                         {
                             selectJEMHProfile.ShowDialog();
                         }
+                        selectJEMHProfile.Dispose();
                     }
                     else
                     {
