@@ -143,7 +143,7 @@ namespace outlook2jira
         {
             var html = mailItem.HTMLBody;
             string pattern = @"<img[^>]*?src\s*=\s*[""']?([^'"" >]+?)[ '""][^>]*?>";
-            Regex regex = new Regex(pattern);
+            Regex regex = new Regex(pattern, RegexOptions.Multiline | RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
             var replacements = new LinkedList<string>();
 
@@ -373,6 +373,7 @@ namespace outlook2jira
                 }
             }
             Marshal.ReleaseComObject(recipients);
+            Marshal.ReleaseComObject(respMail);
             return mailAddress;
         }
         
@@ -529,6 +530,7 @@ namespace outlook2jira
                     } catch (Exception exc) {
                         if (logging)
                             logger.Error("Could not save attachment to " + tempFileName + ". Error message: " + exc.Message);
+                        MessageBox.Show(exc.Message, resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     finally {
                         // release file handle to properly cleanup temp file
@@ -610,6 +612,7 @@ namespace outlook2jira
             } catch (Exception exc) {
                 if (logging)
                     logger.Error("Could not save attachment to "+ tempAttachmentFilePath+". Error message: "+exc.Message);
+                MessageBox.Show(exc.Message, resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             } finally {
                 if (!string.IsNullOrEmpty(tempAttachmentFilePath)) {
                     deleteFile(tempAttachmentFilePath);
