@@ -87,6 +87,7 @@ namespace outlook2jira {
         public void setSummaryAndDescription(object sender, WebBrowserDocumentCompletedEventArgs e) {
             if (this.logging) logger.Debug("setsummaryanddescription, navigating to: " + this.webBrowser1.Url.ToString());
 
+            if (webBrowser1.Document.GetElementById("summary") == null) return; // not the create page (yet): wait for it
             webBrowser1.DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(setSummaryAndDescription);
 
             webBrowser1.Document.GetElementById("summary").SetAttribute("value", this.summary);

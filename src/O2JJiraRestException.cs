@@ -44,7 +44,14 @@ namespace outlook2jira
         /// </summary>
         /// <param name="info">Serialization info</param>
         /// <param name="context">Serialization context</param>
-        protected O2JJiraRestException(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        protected O2JJiraRestException(SerializationInfo info, StreamingContext context) : base(info, context) { response = info.GetString("response"); }
+
+        /// <summary>
+        /// Writes the exception, raw server response included, to the serialization info
+        /// </summary>
+        /// <param name="info">Serialization info</param>
+        /// <param name="context">Serialization context</param>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context) { base.GetObjectData(info, context); info.AddValue("response", response); }
 
         /// <summary>
         /// raw server response

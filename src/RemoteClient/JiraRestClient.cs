@@ -424,7 +424,7 @@ namespace outlook2jira.RemoteClient
         {
             try
             {
-                String path = String.Format("user?username={0}", username);
+                String path = String.Format("user?username={0}", Uri.EscapeDataString(username));
                 RestRequest request = O2JRestRequest(path, Method.GET, username, password);
                 request.AddHeader("ContentType", "application/json");
 
