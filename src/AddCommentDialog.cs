@@ -40,6 +40,7 @@ namespace outlook2jira {
                 ConfigLogin configLogin = new ConfigLogin();
                 
                 configLogin.ShowDialog();
+                configLogin.Dispose();
 
                 return;
             }

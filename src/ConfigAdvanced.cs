@@ -38,6 +38,7 @@ namespace outlook2jira
                 this.Close();
                 ConfigLogin configLogin = new ConfigLogin();
                 configLogin.ShowDialog();
+                configLogin.Dispose();
                 return;
             }
             loadSettingFromStorageItem();

@@ -62,7 +62,7 @@ namespace outlook2jira
             if (projects == null)
             {
                 Close();
-                new ConfigLogin().ShowDialog();
+                using (ConfigLogin configLogin = new ConfigLogin()) configLogin.ShowDialog();
                 return;
             }
             else if (projects.Count == 0)
